@@ -1,0 +1,34 @@
+namespace SOLTAREL.Interactor.Integration.SdkImpl {
+    using System.Diagnostics;
+    using System.Xml.Serialization;
+    using System.ComponentModel;
+    
+    
+    /// <summary>
+    /// Wrapper for the OrderInfo of one moved order.
+    /// </summary>
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(TypeName="MovedOrders", AnonymousType=true)]
+    public class MovedOrders : EntityBase<SOLTAREL.Interactor.Integration.SdkImpl.MovedOrders> {
+        
+        private OrderInfo orderInfoField;
+        
+        /// <summary>
+        /// There is no Specified switch, so serializing always writes an OrderInfo element, empty
+        /// if none was set.
+        /// </summary>
+        public OrderInfo OrderInfo {
+            get {
+                if ((this.orderInfoField == null)) {
+                    this.OrderInfo = new OrderInfo();
+                }
+                return this.orderInfoField;
+            }
+            set {
+                this.orderInfoField = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System.Security.Cryptography.X509Certificates;
+
+namespace SOLTAREL.Interactor.Integration.SdkInterface
+{
+    public class CertificateLoader
+    {
+        /// <summary>
+        /// The certificate file is opened with an empty password, and its key is marked exportable
+        /// so it can be read back out of the certificate later.
+        /// </summary>
+        public static X509Certificate2 LoadFromP12(string filename)
+        {
+            X509Certificate2 cert = new X509Certificate2();
+            cert.Import(filename, string.Empty, X509KeyStorageFlags.Exportable);
+            return cert;
+        }
+
+        /// <summary>
+        /// Same import as LoadFromP12 but from bytes in memory, also with an empty password and an
+        /// exportable key.
+        /// </summary>
+        public static X509Certificate2 LoadFromByteArray(byte[] bytes)
+        {
+            X509Certificate2 cert = new X509Certificate2();
+            cert.Import(bytes, string.Empty, X509KeyStorageFlags.Exportable);
+            return cert;
+        }   
+    }
+}

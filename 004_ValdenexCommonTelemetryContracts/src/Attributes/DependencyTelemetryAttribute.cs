@@ -1,0 +1,18 @@
+using System;
+
+namespace Valdenex.Common.Telemetry.Contracts.Attributes
+{
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public class DependencyTelemetryAttribute : Attribute
+    {
+        public DepenencyType DependencyType { get; set; }
+
+        public string Target { get; set; }
+
+        /// <summary>
+        /// Defaults to true, so exceptions are tracked unless a method turns this off.
+        /// </summary>
+        public bool EnableExceptionTracking { get; set; } = true;
+    }
+}

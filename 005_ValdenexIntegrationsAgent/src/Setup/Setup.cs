@@ -1,0 +1,9 @@
+namespace Valdenex.Integrations.Agent.Setup
+{
+    public abstract class Setup
+    {
+        public abstract void Install();
+
+        public abstract void UnInstall();
+    }
+}

@@ -1,0 +1,17 @@
+namespace Valdenex.Integrations.Legacy.Common.Constants
+{
+    /// <summary>
+    /// Same values as MarkerFileExtensions; both sets must stay in step so request files are named
+    /// the same way.
+    /// </summary>
+    public class OperationFileExtensions
+    {
+        public const string WRITE_OPERATION = "*.fwr.json";
+        public const string READ_OPERATION = "*.frd.json";
+        public const string EXISTS_OPERATION = "*.fex.json";
+        public const string DIRECTORY_EXISTS_OPERATION = "*.dex.json";
+        public const string DELETE_OPERATION = "*.frm.json";
+        public const string EXECUTE_OPERATION = "*.exe.json";
+        public const string PROCESS_RUNNING_OPERATION = "*.pir.json";
+    }
+}
