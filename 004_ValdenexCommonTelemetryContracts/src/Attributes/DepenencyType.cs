@@ -40,6 +40,10 @@ namespace Valdenex.Common.Telemetry.Contracts.Attributes
 
         Pop,
 
-        Nhn
+        Nhn,
+
+        File,
+
+        FileSystem
     }
 }
