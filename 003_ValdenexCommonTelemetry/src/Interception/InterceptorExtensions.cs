@@ -92,10 +92,11 @@ namespace Valdenex.Common.Telemetry.Interception
         /// <param name="lifestyle">Lifestyle object, determines how the implementation should act.</param>
         public static void RegisterAllWithTelemetryInterception(this Container container, Type sourceType, Lifestyle lifestyle)
         {
-            // Registers every implementation of sourceType found in its own assembly as a
-            // collection.
+            // Registers every implementation of sourceType found in its own assembly, one
+            // registration per closed form; SimpleInjector 4 takes only an open-generic sourceType
+            // here, so the interception matches those closed forms.
             container.Register(sourceType, new[] { sourceType.Assembly }, lifestyle);
-            container.InterceptWith<TelemetryInterceptor>(type => type == sourceType);
+            container.InterceptWith<TelemetryInterceptor>(type => type == sourceType || (type.IsGenericType && type.GetGenericTypeDefinition() == sourceType));
         }
 
 
