@@ -76,7 +76,7 @@ namespace Valdenex.Interactor.Proxy.Lab
 
                 RequestFactory.AddInternalLabSpp(request, parameters.InternalLab);
 
-                request.Command.StartMode = (parameters.IsRtg ? RequestFactory.StartMode.RTG : RequestFactory.StartMode.Default).ToString();
+                request.Command.StartMode = (parameters.IsRtg ? RequestFactory.StartMode.ImageDiagnosticsReferral : RequestFactory.StartMode.LabRequisition).ToString();
 
                 Execute(request, parameters, m_IntegrationPoint);
 

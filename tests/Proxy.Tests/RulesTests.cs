@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography.X509Certificates;
+using log4net;
+using Newtonsoft.Json;
+using SOLTAREL.Interactor.Integration.SdkInterface;
+using Valdenex.Interactor.Proxy.Lab;
+using Valdenex.Interactor.Proxy.Referral;
+using Xunit;
+using MedicalService = Valdenex.Interactor.Proxy.Referral.MedicalService;
+
+namespace Proxy.Tests
+{
+    /// <summary>
+    /// The rules the lab requisition and the medical service lookup rest on.
+    /// </summary>
+    public class RulesTests
+    {
+        private sealed class RecordingIntegrationPoint : IIntegrationPoint
+        {
+            public OrderManifest Sent;
+            public X509Certificate2 Certificate { get; set; }
+            public Configuration Configuration { get; set; }
+            public void SetResponseCallback(Action<Stream> callback) { }
+            public void SetInformationRequestCallback(Func<Stream, Stream> callback) { }
+            public void SendRequest(OrderManifest request) => Sent = request;
+            public void ValidateInstallation() { }
+            public void Dispose() { }
+        }
+
+        private static OrderManifest SendLab(Action<InteractorParameters> change)
+        {
+            var parameters = JsonConvert.DeserializeObject<InteractorParameters>(File.ReadAllText(
+                Path.Combine(ProxyRunner.ProjectRoot, "examples", "InteractorProxy", "lab.json")));
+            change(parameters);
+            var point = new RecordingIntegrationPoint();
+            new InteractorProxy(LogManager.GetLogger("tests"), null, point).ShowSoltarelInteractor(parameters);
+            return point.Sent;
+        }
+
+        private static string Ids(IEnumerable<Id> ids) => string.Join(",", ids.Select(i => i.Type + ":" + i.Value));
+
+        [Theory]
+        [InlineData(null, false, "New", "LabRequisition")]
+        [InlineData("ord-9", true, "SpecimenSampling", "ImageDiagnosticsReferral")]
+        public void LabRequestCommandAndStartMode(string orderId, bool isRtg, string command, string startMode)
+        {
+            var sent = SendLab(p => { p.OrderId = orderId; p.IsRtg = isRtg; });
+
+            Assert.Equal(command, sent.Command.Name);
+            Assert.Equal(startMode, sent.Command.StartMode);
+            if (orderId != null)
+            {
+                Assert.Equal(orderId, sent.OrderId);
+            }
+        }
+
+        [Theory]
+        [InlineData("DOB", "15031980")]
+        [InlineData("FNR", "15038012345")]
+        public void PatientIdIsDateOfBirthForDob(string type, string expected)
+        {
+            var sent = SendLab(p =>
+            {
+                p.Patient.IdentificationType = type;
+                p.Patient.Identification = "15038012345";
+                p.Patient.DateOfBirth = new DateTime(1980, 3, 15);
+            });
+
+            Assert.Equal(type, sent.Patient.Id.Type);
+            Assert.Equal(expected, sent.Patient.Id.Value);
+        }
+
+        [Fact]
+        public void SendAsServiceRequesterIsOrganisationWithDepartmentAndPrincipalResponsible()
+        {
+            var sent = SendLab(p => p.SendAsService = true);
+
+            Assert.Equal("Sentrum legekontor", sent.Requester.Hcp.Inst.Name);
+            Assert.Equal("HER:81234,ENH:987654321", Ids(sent.Requester.Hcp.Inst.Id));
+            Assert.Equal("Sentrum legekontor, allmennpraksis", sent.Requester.Hcp.Dept.Name);
+            Assert.Equal("HER:81235,ENH:987654322", Ids(sent.Requester.Hcp.Dept.Id));
+            Assert.Null(sent.Requester.Hcp.Person.Name);
+            Assert.Equal("Lege Lise Hansen", sent.ResponsibleHcp.Hcp.Person.Name);
+            Assert.Equal("HPR:9144889", Ids(sent.ResponsibleHcp.Hcp.Person.Id));
+        }
+
+        [Fact]
+        public void PlainRequesterIsDepartmentWithPrincipal()
+        {
+            var sent = SendLab(p => p.PlenarioUser.PrincipalHerNr = "555");
+
+            Assert.Equal("Sentrum legekontor, allmennpraksis", sent.Requester.Hcp.Inst.Name);
+            Assert.Equal("HER:81235,ENH:987654322", Ids(sent.Requester.Hcp.Inst.Id));
+            Assert.Equal("Lege Lise Hansen", sent.Requester.Hcp.Person.Name);
+            Assert.Equal("HER:555,HPR:9144889", Ids(sent.Requester.Hcp.Person.Id));
+            Assert.Null(sent.ResponsibleHcp.Hcp.Person.Name);
+        }
+
+        [Theory]
+        [InlineData("111", "222", "HER:111")]
+        [InlineData("", "222", "HPR:222")]
+        [InlineData("", "", ":")]
+        public void UserIdIsHerBeforeHpr(string her, string hpr, string expected)
+        {
+            var sent = SendLab(p => { p.PlenarioUser.LoggedInHerNr = her; p.PlenarioUser.LoggedInHprNr = hpr; });
+
+            Assert.Equal(expected, sent.User.Id.Type + ":" + sent.User.Id.Value);
+            Assert.Equal("Lise Hansen", sent.User.Name);
+        }
+
+        private sealed class CatalogReply : InteractorStoreWebClientWrapper
+        {
+            public string Version;
+            public string Json;
+            public override string Resolve() => Version;
+            public override string GetDiagnoseByCode(string code) => Json;
+        }
+
+        private sealed class CapturingWriter : FileWriter
+        {
+            public string Content;
+            public string Name;
+            public override void WriteFile(string content, string fileName) { Content = content; Name = fileName; }
+        }
+
+        [Theory]
+        [InlineData("v1",
+            "[{'name':'S','children':[{'actor':{'ids':[{'type':'ENH','value':'9'},{'type':'HER','value':'1'}],'name':'A'}}," +
+            "{'actor':{'ids':[{'type':'HPR','value':'5'}],'name':'B'}}]},{'name':'L','actor':{'ids':[{'type':'HER','value':'2'}],'name':'C'}},{'name':'Empty'}]",
+            "S/A:1|S/B:|L/C:2")]
+        [InlineData("v2",
+            "[{'name':'S','children':[{'actor':{'herId':'1','name':'A','displayName':'AA'}},{'actor':{'name':'B'}},{'id':'x'}]}," +
+            "{'name':'L','actor':{'herId':'2','name':'C'}},{'name':'Empty'}]",
+            "S/A:1|L/C:2")]
+        public void CatalogServicesMapToMedicalServices(string version, string json, string expected)
+        {
+            var writer = new CapturingWriter();
+            new InteractorReferralProxy(null, new CatalogReply { Version = version, Json = json }, writer)
+                .GetMedicalServiceV1ByDiagnosisCode("K86", 5);
+
+            var services = JsonConvert.DeserializeObject<MedicalService[]>(writer.Content);
+            Assert.Equal("Response_MS_5.json", writer.Name);
+            Assert.Equal(expected, string.Join("|", services.Select(s => s.Name + "/" + s.Actor.Name + ":" + s.Actor.HerId)));
+            Assert.Equal(version == "v2" ? "AA" : null, services[0].Actor.DisplayName);
+        }
+    }
+}
