@@ -18,7 +18,7 @@ namespace Valdenex.Integrations.Agent
 
 
             container.RegisterSingleton(configuration);
-            container.RegisterTelemetryClient(configuration.GetInstrumentationKey(), enableOperationProfiler: false);
+            container.RegisterTelemetryClient(configuration.GetInstrumentationKey(), enableLiveMetrics: false);
             container.RegisterWithTelemetryInterception<IMetricTelemetryService, MetricTelemetryService>(Lifestyle.Transient);
             container.RegisterWithTelemetryInterception<ISetupService, SetupService>(Lifestyle.Transient);
             container.RegisterWithTelemetryInterception<ICreateDataFolder, CreateDataFolder>(Lifestyle.Transient);

@@ -54,10 +54,7 @@ namespace Valdenex.Integrations.Agent.Operations
         private static void WriteResult(RemoteFileOperation remoteFileOperation, string originalFileName, bool exists, Exception exception = null)
         {
             remoteFileOperation.Result = new RemoteFileOperationResult(exception) { IsSuccess = exists };
-            using (var streamWriter = File.CreateText(originalFileName + "res"))
-            {
-                JsonSerializer.Create().Serialize(streamWriter, remoteFileOperation);
-            }
+            FileHelpers.PublishResult(originalFileName + "res", JsonConvert.SerializeObject(remoteFileOperation));
 
             m_Logger.Info(remoteFileOperation.Id + "\t => Result published to " + originalFileName + "res.");
         }

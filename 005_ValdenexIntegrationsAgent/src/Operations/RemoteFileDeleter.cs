@@ -56,10 +56,7 @@ namespace Valdenex.Integrations.Agent.Operations
         {
             remoteFileOperation.Result = new RemoteFileOperationResult(exception);
 
-            using (var streamWriter = File.CreateText(originalFileName + "res"))
-            {
-                JsonSerializer.Create().Serialize(streamWriter, remoteFileOperation);
-            }
+            FileHelpers.PublishResult(originalFileName + "res", JsonConvert.SerializeObject(remoteFileOperation));
 
             Logger.Info(remoteFileOperation.Id + "\t => Result published to " + originalFileName + "res.");
         }

@@ -38,10 +38,7 @@ namespace Valdenex.Integrations.Agent.Operations
             }
             finally
             {
-                using (var streamWriter = File.CreateText(remoteFileOperationFileName + "res"))
-                {
-                    JsonSerializer.Create().Serialize(streamWriter, operation);
-                }
+                FileHelpers.PublishResult(remoteFileOperationFileName + "res", JsonConvert.SerializeObject(operation));
 
                 if (!FileHelpers.SafeDelete(remoteFileOperationFileName, cancellationToken))
                 {

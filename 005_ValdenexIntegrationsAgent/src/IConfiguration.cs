@@ -1,0 +1,11 @@
+namespace Valdenex.Integrations.Agent
+{
+    public interface IConfiguration
+    {
+        string GetDataFolder();
+
+        string GetInstrumentationKey();
+
+        string GetAgentId();
+    }
+}

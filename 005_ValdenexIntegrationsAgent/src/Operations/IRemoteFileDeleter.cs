@@ -1,0 +1,6 @@
+namespace Valdenex.Integrations.Agent.Operations
+{
+    public interface IRemoteFileDeleter : ICommandExecutor
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading;
+
+namespace Valdenex.Integrations.Agent.Operations
+{
+    public interface IResultFileCleaner
+    {
+        void Execute(CancellationToken token);
+    }
+}

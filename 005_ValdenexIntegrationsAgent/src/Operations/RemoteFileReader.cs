@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Threading;
+using Valdenex.Common.Telemetry.Contracts.Attributes;
+using Valdenex.Integrations.Agent.Extensions;
+using Valdenex.Integrations.Legacy.Common.Entities;
+using log4net;
+using Newtonsoft.Json;
+
+namespace Valdenex.Integrations.Agent.Operations
+{
+    /// <summary>
+    /// Copies the requested file into the data folder under the request's PayloadReference name,
+    /// where the client reads it.
+    /// </summary>
+    public class RemoteFileReader : CommandExecutorBase, IRemoteFileReader
+    {
+        private static readonly ILog Logger = LogManager.GetLogger("Valdenex.IntegrationsAgent.Logger");
+        private readonly IConfiguration m_Configuration;
+
+        public RemoteFileReader(IConfiguration configuration)
+            : base("*.frd.json")
+        {
+            m_Configuration = configuration;
+        }
+
+        [DependencyTelemetry(DependencyType = DepenencyType.File, Target = "FileSystem/Read")]
+        public override void Execute(string remoteFileOperationFileName, CancellationToken token)
+        {
+            var operation = JsonConvert.DeserializeObject<RemoteFileOperation>(remoteFileOperationFileName.RetryableReadAllText(10));
+            try
+            {
+                operation.FilePath = FileHelpers.ExpandEnvironmentVariables(operation.FilePath);
+                operation.FilePath = FileHelpers.RootUnRootedPath(operation.FilePath, m_Configuration.GetDataFolder());
+                var payloadPath = Path.Combine(m_Configuration.GetDataFolder(), operation.PayloadReference);
+
+                Logger.Info(operation.Id + "\t Executing ReadFile on " + operation.FilePath + "...");
+                File.Copy(operation.FilePath, payloadPath, true);
+                Logger.Info(operation.Id + "\t => Success. " + operation.FilePath + " copied to " + payloadPath + ".");
+                WriteResult(operation, remoteFileOperationFileName);
+            }
+            catch (Exception exception)
+            {
+                Logger.Error($"{operation.Id}\t => FAILURE {exception}");
+                WriteResult(operation, remoteFileOperationFileName, exception);
+                throw;
+            }
+            finally
+            {
+                Logger.Info(operation.Id + "\t Remote file read completed. Cleaning up temporary files...");
+                if (!FileHelpers.SafeDelete(remoteFileOperationFileName, token))
+                {
+                    Logger.Error($"Failed to delete file: {remoteFileOperationFileName}. File permissions are wrong. Please reinstall the agent.");
+                }
+                Logger.Info(operation.Id + "\t Done.");
+            }
+        }
+
+        private static void WriteResult(RemoteFileOperation remoteFileOperation, string originalFileName, Exception exception = null)
+        {
+            remoteFileOperation.Result = new RemoteFileOperationResult(exception);
+
+            FileHelpers.PublishResult(originalFileName + "res", JsonConvert.SerializeObject(remoteFileOperation));
+
+            Logger.Info(remoteFileOperation.Id + "\t => Result published to " + originalFileName + "res.");
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Threading;
+using Valdenex.Common.Telemetry.Contracts.Attributes;
+using Valdenex.Integrations.Agent.Extensions;
+using Valdenex.Integrations.Legacy.Common.Entities;
+using log4net;
+using Newtonsoft.Json;
+
+namespace Valdenex.Integrations.Agent.Operations
+{
+    /// <summary>
+    /// Writes the payload the client left in the data folder under the request's PayloadReference
+    /// name to the requested path; the payload is removed once it has been written there.
+    /// </summary>
+    public class RemoteFileWriter : CommandExecutorBase, IRemoteFileWriter
+    {
+        private static readonly ILog Logger = LogManager.GetLogger("Valdenex.IntegrationsAgent.Logger");
+        private readonly IConfiguration m_Configuration;
+
+        public RemoteFileWriter(IConfiguration configuration)
+            : base("*.fwr.json")
+        {
+            m_Configuration = configuration;
+        }
+
+        [DependencyTelemetry(DependencyType = DepenencyType.File, Target = "FileSystem/Write")]
+        public override void Execute(string remoteFileOperationFileName, CancellationToken token)
+        {
+            var operation = JsonConvert.DeserializeObject<RemoteFileOperation>(remoteFileOperationFileName.RetryableReadAllText(10));
+            try
+            {
+                operation.FilePath = FileHelpers.ExpandEnvironmentVariables(operation.FilePath);
+                operation.FilePath = FileHelpers.RootUnRootedPath(operation.FilePath, m_Configuration.GetDataFolder());
+                var payloadPath = Path.Combine(m_Configuration.GetDataFolder(), operation.PayloadReference);
+
+                Logger.Info(operation.Id + "\t Executing WriteFile on " + operation.FilePath + "...");
+                if (string.Compare(Path.GetFullPath(operation.FilePath), Path.GetFullPath(payloadPath), StringComparison.OrdinalIgnoreCase) != 0)
+                {
+                    File.Copy(payloadPath, operation.FilePath, true);
+                    FileHelpers.SafeDelete(payloadPath, token);
+                }
+                Logger.Info(operation.Id + "\t => Success. " + payloadPath + " written to " + operation.FilePath + ".");
+                WriteResult(operation, remoteFileOperationFileName);
+            }
+            catch (Exception exception)
+            {
+                Logger.Error($"{operation.Id}\t => FAILURE {exception}");
+                WriteResult(operation, remoteFileOperationFileName, exception);
+                throw;
+            }
+            finally
+            {
+                Logger.Info(operation.Id + "\t Remote file write completed. Cleaning up temporary files...");
+                if (!FileHelpers.SafeDelete(remoteFileOperationFileName, token))
+                {
+                    Logger.Error($"Failed to delete file: {remoteFileOperationFileName}. File permissions are wrong. Please reinstall the agent.");
+                }
+                Logger.Info(operation.Id + "\t Done.");
+            }
+        }
+
+        private static void WriteResult(RemoteFileOperation remoteFileOperation, string originalFileName, Exception exception = null)
+        {
+            remoteFileOperation.Result = new RemoteFileOperationResult(exception);
+
+            FileHelpers.PublishResult(originalFileName + "res", JsonConvert.SerializeObject(remoteFileOperation));
+
+            Logger.Info(remoteFileOperation.Id + "\t => Result published to " + originalFileName + "res.");
+        }
+    }
+}

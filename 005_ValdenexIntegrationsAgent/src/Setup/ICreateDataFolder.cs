@@ -1,0 +1,9 @@
+namespace Valdenex.Integrations.Agent.Setup
+{
+    public interface ICreateDataFolder
+    {
+        void Install();
+
+        void UnInstall();
+    }
+}
