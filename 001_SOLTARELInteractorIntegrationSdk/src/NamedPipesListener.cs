@@ -81,6 +81,18 @@ namespace SOLTAREL.Interactor.Integration.SdkImpl
                 return;
             }
             closed = true;
+            // Under Mono, disposing the server stream does not end a pending WaitForConnection, so a
+            // client connects once to wake the thread, which then sees closed and ends.
+            try
+            {
+                using (var wakeUp = new NamedPipeClientStream(".", channelName, PipeDirection.InOut))
+                {
+                    wakeUp.Connect(100);
+                }
+            }
+            catch (Exception)
+            {
+            }
             if (pipeServerStream != null)
             {
                 pipeServerStream.Dispose();
