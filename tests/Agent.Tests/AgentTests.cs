@@ -44,7 +44,14 @@ namespace Agent.Tests
             Directory.Delete(m_Work, true);
         }
 
-        private string[] RequestFiles() => Directory.GetFiles(m_Agent.DataFolder, "*.json");
+        /// <summary>
+        /// The executor answers before it removes the request, so the removal is awaited briefly.
+        /// </summary>
+        private string[] RequestFiles()
+        {
+            SpinWait.SpinUntil(() => Directory.GetFiles(m_Agent.DataFolder, "*.json").Length == 0, 2000);
+            return Directory.GetFiles(m_Agent.DataFolder, "*.json");
+        }
 
         [Fact]
         public void Setup_CreatesTheDataFolderWithItsReadme()
