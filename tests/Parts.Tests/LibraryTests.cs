@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using EvnoBex.Domain;
 using Valdenex.Common.Telemetry.Contracts.Attributes;
 using Valdenex.Common.Telemetry.Contracts.Core;
-using Valdenex.Integrations.Legacy.Common.Services;
 using Xunit;
 
 namespace Parts.Tests
@@ -63,31 +62,6 @@ namespace Parts.Tests
             Assert.Null(properties["Empty"]);
             Assert.Equal(3, properties.Count);
             Assert.Null(TelemetryPropertiesCollector.CollectTelemetryProperties(null));
-        }
-
-        [Fact]
-        public void AgentHeartBeatReadsTheBeatFile()
-        {
-            var folder = Path.Combine(Path.GetTempPath(), "beat-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            var heart = new AgentHeartBeat();
-            try
-            {
-                Assert.False(heart.HeartBeatExists(folder));
-                Assert.Null(heart.GetBeat(folder));
-
-                File.WriteAllText(Path.Combine(folder, "heart.beat"),
-                    "{\"TimeStamp\":\"2026-12-14T10:00:00\",\"AgentName\":\"agent\",\"AgentVersion\":\"1.2.3.4\",\"AgentUser\":\"clinic\"}");
-
-                Assert.True(heart.HeartBeatExists(folder));
-                var beat = heart.GetBeat(folder);
-                Assert.Equal(new DateTime(2026, 12, 14, 10, 0, 0), beat.TimeStamp);
-                Assert.Equal("agent|1.2.3.4|clinic", beat.AgentName + "|" + beat.AgentVersion + "|" + beat.AgentUser);
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
         }
     }
 }

@@ -84,12 +84,15 @@ namespace Proxy.Tests
         [Fact]
         public void ShowMedicalServiceWithoutDiagnosisCodeEndsAtOnceWithoutFile()
         {
+            var port = ProxyRunner.FreePort();
+            using (var catalog = new CatalogServer(port, "1.5.0", Path.Combine(ProxyRunner.ProjectRoot, "stubs", "ServiceCatalog", "medicalservices.json")))
             using (var runner = new ProxyRunner())
             {
+                catalog.Start();
                 var parameters = Path.Combine(runner.WorkFolder, "p.json");
                 File.WriteAllText(parameters, "{\"DiagnosisCode\":\" \",\"Patient\":{\"JournalId\":7}}");
 
-                Assert.Equal(0, runner.Run($"Mode=2 FilePath={parameters} InstallFolder=127.0.0.1:{ProxyRunner.FreePort()}", 20));
+                Assert.Equal(0, runner.Run($"Mode=2 FilePath={parameters} InstallFolder=127.0.0.1:{port}", 20));
 
                 Assert.Empty(Directory.GetFiles(runner.WorkFolder));
             }

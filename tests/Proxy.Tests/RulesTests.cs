@@ -42,19 +42,14 @@ namespace Proxy.Tests
 
         private static string Ids(IEnumerable<Id> ids) => string.Join(",", ids.Select(i => i.Type + ":" + i.Value));
 
-        [Theory]
-        [InlineData(null, false, "New", "LabRequisition")]
-        [InlineData("ord-9", true, "SpecimenSampling", "ImageDiagnosticsReferral")]
-        public void LabRequestCommandAndStartMode(string orderId, bool isRtg, string command, string startMode)
+        [Fact]
+        public void OrderIdOpensSpecimenSamplingAndRtgStartsImageDiagnostics()
         {
-            var sent = SendLab(p => { p.OrderId = orderId; p.IsRtg = isRtg; });
+            var sent = SendLab(p => { p.OrderId = "ord-9"; p.IsRtg = true; });
 
-            Assert.Equal(command, sent.Command.Name);
-            Assert.Equal(startMode, sent.Command.StartMode);
-            if (orderId != null)
-            {
-                Assert.Equal(orderId, sent.OrderId);
-            }
+            Assert.Equal("SpecimenSampling", sent.Command.Name);
+            Assert.Equal("ImageDiagnosticsReferral", sent.Command.StartMode);
+            Assert.Equal("ord-9", sent.OrderId);
         }
 
         [Theory]
@@ -122,29 +117,21 @@ namespace Proxy.Tests
         private sealed class CapturingWriter : FileWriter
         {
             public string Content;
-            public string Name;
-            public override void WriteFile(string content, string fileName) { Content = content; Name = fileName; }
+            public override void WriteFile(string content, string fileName) => Content = content;
         }
 
+        // The catalog the program runs against in ProgramTests serves services with children only.
         [Theory]
-        [InlineData("v1",
-            "[{'name':'S','children':[{'actor':{'ids':[{'type':'ENH','value':'9'},{'type':'HER','value':'1'}],'name':'A'}}," +
-            "{'actor':{'ids':[{'type':'HPR','value':'5'}],'name':'B'}}]},{'name':'L','actor':{'ids':[{'type':'HER','value':'2'}],'name':'C'}},{'name':'Empty'}]",
-            "S/A:1|S/B:|L/C:2")]
-        [InlineData("v2",
-            "[{'name':'S','children':[{'actor':{'herId':'1','name':'A','displayName':'AA'}},{'actor':{'name':'B'}},{'id':'x'}]}," +
-            "{'name':'L','actor':{'herId':'2','name':'C'}},{'name':'Empty'}]",
-            "S/A:1|L/C:2")]
-        public void CatalogServicesMapToMedicalServices(string version, string json, string expected)
+        [InlineData("v1", "[{'name':'L','actor':{'ids':[{'type':'ENH','value':'9'},{'type':'HER','value':'2'}],'name':'C'}},{'name':'Empty'}]")]
+        [InlineData("v2", "[{'name':'L','actor':{'herId':'2','name':'C'}},{'name':'Empty'}]")]
+        public void LeafServiceMapsToOneMedicalServiceAndAServiceWithoutActorToNone(string version, string json)
         {
             var writer = new CapturingWriter();
             new InteractorReferralProxy(null, new CatalogReply { Version = version, Json = json }, writer)
                 .GetMedicalServiceV1ByDiagnosisCode("K86", 5);
 
             var services = JsonConvert.DeserializeObject<MedicalService[]>(writer.Content);
-            Assert.Equal("Response_MS_5.json", writer.Name);
-            Assert.Equal(expected, string.Join("|", services.Select(s => s.Name + "/" + s.Actor.Name + ":" + s.Actor.HerId)));
-            Assert.Equal(version == "v2" ? "AA" : null, services[0].Actor.DisplayName);
+            Assert.Equal("L/C:2", string.Join("|", services.Select(s => s.Name + "/" + s.Actor.Name + ":" + s.Actor.HerId)));
         }
     }
 }

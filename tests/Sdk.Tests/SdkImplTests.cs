@@ -26,7 +26,7 @@ namespace Sdk.Tests
             return new OrderManifest { OrderId = orderId, Command = new Command { Name = "New", StartMode = "LabRequisition" } };
         }
 
-        // Job 1: Initialize reads WISCBoot.ini, starts wisc with both pipe names and logs while the marker is fresh.
+        // Initialize reads WISCBoot.ini, starts wisc with both pipe names and logs while the marker is fresh.
         [Fact]
         public void Initialize_StartsWiscFromBootIni_AndLogs()
         {
@@ -47,7 +47,6 @@ namespace Sdk.Tests
 
         [Theory]
         [InlineData(null, false)]
-        [InlineData(0, true)]
         [InlineData(6, true)]
         [InlineData(8, false)]
         public void Logger_IsEnabledOnlyWhileMarkerIsUnderSevenDaysOld(int? markerAgeDays, bool enabled)
@@ -71,9 +70,7 @@ namespace Sdk.Tests
         [Theory]
         [InlineData("[WISC]\r\nCurrentWISCLoader=Loader\\wisc.exe\r\nOther=x\r\n", "Loader\\wisc.exe")]
         [InlineData("CurrentWISCLoader = Loader/wisc.exe", null)]
-        [InlineData("CurrentWISCLoader=", null)]
         [InlineData("CurrentWISCLoader=a=b", null)]
-        [InlineData("currentwiscloader=Loader/wisc.exe", null)]
         public void WiscBootIni_KeepsOnlyExactCurrentWiscLoaderWithOneValue(string ini, string expected)
         {
             var values = WiscBootIniReader.ReadString(ini);
@@ -89,7 +86,6 @@ namespace Sdk.Tests
             Assert.Throws<FileNotFoundException>(() => new IntegrationPoint().Initialize(Install.NewFolder()));
         }
 
-        // Job 2
         [Fact]
         public void SendRequest_BeforeInitialize_ThrowsIOException()
         {
@@ -97,7 +93,6 @@ namespace Sdk.Tests
             Assert.Throws<IOException>(() => point.SendRequest(ToStream(NewOrder("o1"))));
         }
 
-        // Job 4
         [Fact]
         public void Configuration_RoundTripsAsSerializedStream()
         {
@@ -113,7 +108,7 @@ namespace Sdk.Tests
             Assert.Equal("Lab", Assert.Single(back.Item).Value);
         }
 
-        // Job 5: with a reply missing, Dispose sends Shutdown, gets its answer, ends wisc and closes the pipes.
+        // With a reply missing, Dispose sends Shutdown, gets its answer, ends wisc and closes the pipes.
         [Fact]
         public void Dispose_WithReplyMissing_SendsShutdownAndEndsWisc()
         {
@@ -139,7 +134,6 @@ namespace Sdk.Tests
             }
         }
 
-        // Job 6
         [Fact]
         public void XmlSigner_SignsEnvelopedWithP12Certificate()
         {

@@ -24,7 +24,7 @@ namespace Sdk.Tests
             return Encoding.UTF8.GetString(OrderManifestHelper.GetMessageContent(message));
         }
 
-        // Jobs 3 and 7: Create on stubs/Interactor starts the stand-in; GetInformation reaches the information
+        // Create on stubs/Interactor starts the stand-in; GetInformation reaches the information
         // callback and its answer goes back; the reply reaches the response callback; Dispose ends wisc.
         [Fact]
         public void Create_SendRequest_InformationAndReplyReachCallbacks()
@@ -47,7 +47,7 @@ namespace Sdk.Tests
             Assert.Equal("o3", Assert.Single(ResponseHelper.GetAllNewInPlannedOrders(reply)).OrderId);
         }
 
-        // Job 7: the plug-in comes from the loader folder WISCBoot.ini names; members pass through; a missing
+        // The plug-in comes from the loader folder WISCBoot.ini names; members pass through; a missing
         // plug-in makes ValidateInstallation throw.
         [Fact]
         public void Create_LoadsPluginFromLoaderFolder_AndPassesMembersThrough()
@@ -81,7 +81,7 @@ namespace Sdk.Tests
             }
         }
 
-        // Job 8: builders
+        // Builders
         [Theory]
         [InlineData("New", "New", "LabRequisition", "n1")]
         [InlineData("NewReferral", "New", "Referral", "n1")]
@@ -135,7 +135,7 @@ namespace Sdk.Tests
             Assert.True(Guid.TryParse(RequestFactory.SaveAndNewRequest("").OrderId, out id));
         }
 
-        // Job 8: setters and the GetStream/GetOrderManifest round trip
+        // Setters and the GetStream/GetOrderManifest round trip
         [Fact]
         public void Setters_SurviveRoundTrip()
         {
@@ -177,7 +177,6 @@ namespace Sdk.Tests
                 Assert.DoesNotContain(element, xml);
         }
 
-        // Job 9
         [Fact]
         public void ResponseHelper_ReadsServicesPlannedOrdersAndQueries()
         {
@@ -216,7 +215,6 @@ namespace Sdk.Tests
             Assert.Empty(prepared.Response.QueryResult);
         }
 
-        // Job 10
         [Fact]
         public void AddInternalLabSpp_PadsIdsAndSkipsServicesWithoutId()
         {
