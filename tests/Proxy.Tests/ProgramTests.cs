@@ -17,6 +17,7 @@ namespace Proxy.Tests
     public class ProgramTests
     {
         private static readonly string Interactor = Path.Combine(ProxyRunner.ProjectRoot, "stubs", "Interactor");
+        private static readonly string CatalogData = Path.Combine(ProxyRunner.ProjectRoot, "stubs", "ServiceCatalog", "medicalservices.json");
 
         [Fact]
         public void LabSendsRequisitionToInteractorAndWritesReply()
@@ -55,8 +56,7 @@ namespace Proxy.Tests
         public void ShowMedicalServiceWritesServicesOfTheCatalog(string moduleVersion, string[] herIds)
         {
             var port = ProxyRunner.FreePort();
-            var data = Path.Combine(ProxyRunner.ProjectRoot, "stubs", "ServiceCatalog", "medicalservices.json");
-            using (var catalog = new CatalogServer(port, moduleVersion, data))
+            using (var catalog = new CatalogServer(port, moduleVersion, CatalogData))
             using (var runner = new ProxyRunner())
             {
                 catalog.Start();
@@ -85,7 +85,7 @@ namespace Proxy.Tests
         public void ShowMedicalServiceWithoutDiagnosisCodeEndsAtOnceWithoutFile()
         {
             var port = ProxyRunner.FreePort();
-            using (var catalog = new CatalogServer(port, "1.5.0", Path.Combine(ProxyRunner.ProjectRoot, "stubs", "ServiceCatalog", "medicalservices.json")))
+            using (var catalog = new CatalogServer(port, "1.5.0", CatalogData))
             using (var runner = new ProxyRunner())
             {
                 catalog.Start();
