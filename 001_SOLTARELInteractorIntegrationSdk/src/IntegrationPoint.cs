@@ -221,6 +221,8 @@ namespace SOLTAREL.Interactor.Integration.SdkImpl
                 response = new OrderManifest();
                 response.Response.ErrorMessage = e.ToString();
                 response.Response.ErrorCode = "1";
+                stream = new MemoryStream();
+                response.SaveToStream(stream, System.Text.Encoding.UTF8, Formatting.None);
             }
             Logger.Log(String.Format("Response from Wisc. OrderId: '{0}', requester: '{1}', patient: '{2}', command: '{3}'",
                 response.OrderId, response.RequesterToLoggableText(), response.PatientToLoggableText(), response.Command.Name));
@@ -228,7 +230,7 @@ namespace SOLTAREL.Interactor.Integration.SdkImpl
             var commandName = response.Command.Name;
             stream.Seek(0, SeekOrigin.Begin);
             if (!string.IsNullOrEmpty(commandName) &&
-                commandName.ToLower() == "getinformation")
+                string.Equals(commandName, "getinformation", StringComparison.OrdinalIgnoreCase))
             {
                 if (m_informationRequestCallbackHolder == null)
                 {

@@ -69,7 +69,16 @@ namespace SOLTAREL.Interactor.Integration.SdkImpl
                 }
                 catch (IOException)
                 {
-                    break;
+                    // A client that breaks off, or a callback that fails, ends only that message;
+                    // the listener goes on with the next client until it is closed.
+                    if (closed)
+                    {
+                        break;
+                    }
+                    if (pipeServerStream.IsConnected)
+                    {
+                        pipeServerStream.Disconnect();
+                    }
                 }
             }
         }

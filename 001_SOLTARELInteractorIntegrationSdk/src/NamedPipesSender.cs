@@ -20,7 +20,15 @@ namespace SOLTAREL.Interactor.Integration.SdkImpl
         public void Send(Stream stream)
         {
             var pipeClient = new NamedPipeClientStream(".", m_channelName, PipeDirection.InOut);
-            PipeStreamConnect(pipeClient);
+            try
+            {
+                PipeStreamConnect(pipeClient);
+            }
+            catch
+            {
+                pipeClient.Dispose();
+                throw;
+            }
             // Reads the whole input from its current position in one call, so the stream must be
             // seekable and positioned at the start.
             byte[] buffer = new byte[stream.Length];
@@ -57,20 +65,23 @@ namespace SOLTAREL.Interactor.Integration.SdkImpl
         }
 
         /// <summary>
-        /// Exceptions here are swallowed, so a failed delivery never reaches the caller of Send.
+        /// Exceptions here are swallowed, so a failed delivery never reaches the caller of Send;
+        /// the pipe is closed either way.
         /// </summary>
         private void AsyncSend(IAsyncResult iar)
         {
+            var pipeClient = (NamedPipeClientStream)iar.AsyncState;
             try
             {
-                var pipeClient = (NamedPipeClientStream)iar.AsyncState;
                 pipeClient.EndWrite(iar);
                 pipeClient.Flush();
-                pipeClient.Close();
-                pipeClient.Dispose();
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                pipeClient.Dispose();
             }
         }
 

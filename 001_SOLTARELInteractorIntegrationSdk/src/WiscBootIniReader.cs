@@ -48,9 +48,9 @@ namespace SOLTAREL.Interactor.Integration.SdkImpl
             foreach (string line in lines)
             {
                 string[] splittedArg = SplitStringOnEqualsSign(line);
-                // Only lines with exactly one key and one non-empty value pass. "key=" splits into
-                // one part and is skipped. "key=a=b" splits into three parts and is also skipped.
-                if (splittedArg.Length == 2)
+                // Only lines with a key and a non-empty value pass. "key=" splits into one part and
+                // is skipped. "key=a=b" splits into three parts and keeps the value "a=b".
+                if (splittedArg.Length >= 2)
                 {
                     if (table.ContainsKey(splittedArg[0]))
                     {

@@ -42,10 +42,13 @@ namespace SOLTAREL.Interactor.Integration.SdkImpl
 
         public void Dispose()
         {
-            // The process is only killed and released while it is still running.
-            if (Process != null && !Process.HasExited)
+            // The process is killed while it is still running, and released either way.
+            if (Process != null)
             {
-                Process.Kill();
+                if (!Process.HasExited)
+                {
+                    Process.Kill();
+                }
                 Process.Dispose();
                 Process = null;
             }

@@ -114,9 +114,8 @@ namespace SOLTAREL.Interactor.Integration.SdkInterface
       string filename, Encoding encoding, Formatting formatting)
     {
 
-      // OpenWrite does not truncate. A shorter document written over a longer file leaves the old
-      // bytes at the end.
-      Stream stream = File.OpenWrite(filename);
+      // Create truncates an existing file, so no bytes of a longer earlier document remain.
+      Stream stream = File.Create(filename);
 
       try
       {

@@ -144,8 +144,7 @@ namespace SOLTAREL.Interactor.Integration.SdkInterface
         }
 
         /// <summary>
-        /// The requester's person gets two Id entries added, one after the other, and both have
-        /// type "HER".
+        /// The requester's person and institution each get an Id entry of type "HER".
         /// </summary>
         private void SetDefaultRequestInfo(OrderManifest manifest)
         {
@@ -159,7 +158,7 @@ namespace SOLTAREL.Interactor.Integration.SdkInterface
             manifest.Requester.Hcp.Person.Name = "Doctor Dyregod";
 
             // Set instance HER for the logged in user
-            manifest.Requester.Hcp.Person.Id.Add(new Id { Type = "HER", Value = "herid" });
+            manifest.Requester.Hcp.Inst.Id.Add(new Id { Type = "HER", Value = "herid" });
             manifest.Requester.Hcp.Inst.Name = "Kattskinnet";
 
             //Set the end user here

@@ -116,12 +116,13 @@ namespace SOLTAREL.Interactor.Integration.SdkInterface
 
         private string GetAssemblyName()
         {
-            string sdkImplPath = "SOLTAREL.Interactor.Integration.SdkImpl.dll";
-            // A relative name is resolved against the process working directory first. Only when
-            // no file exists there does the path fall back to the current loader directory.
+            string sdkImplPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SOLTAREL.Interactor.Integration.SdkImpl.dll");
+            // The name is resolved against the program's own folder first, never the process
+            // working directory. Only when no file exists there does the path fall back to the
+            // current loader directory.
             if (!File.Exists(sdkImplPath))
             {
-                sdkImplPath = Path.Combine(this.GetCurrentInstallationPath(), sdkImplPath);
+                sdkImplPath = Path.Combine(this.GetCurrentInstallationPath(), Path.GetFileName(sdkImplPath));
             }
             return sdkImplPath;
         }

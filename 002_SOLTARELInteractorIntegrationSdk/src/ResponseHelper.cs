@@ -64,7 +64,7 @@ namespace SOLTAREL.Interactor.Integration.SdkInterface
         {
             foreach(var message in orderManifest.Messages)
             {
-                if(String.Equals(message.MetaData.Status.ToLower(), "internal"))
+                if(String.Equals(message.MetaData.Status, "internal", StringComparison.OrdinalIgnoreCase))
                 {
                     var doc = OrderManifestHelper.GetMessageContentAsXmlDocument(message);
                     if(doc != null)

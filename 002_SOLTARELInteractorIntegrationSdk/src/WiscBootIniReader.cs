@@ -46,10 +46,11 @@ namespace SOLTAREL.Interactor.Integration.SdkInterface
             {
                 string[] splittedArg = SplitStringOnEqualsSign(rowArg);
 
-                // A line is only kept when splitting on "=" gives exactly two non-empty parts. For
-                // example, "CurrentWISCLoader=C:\x" is kept, but "a=b=c" and "CurrentWISCLoader="
-                // are dropped. Keys are not trimmed, and if a known key appears twice, Add throws.
-                if(splittedArg.Length == 2 && knownValues.ContainsKey(splittedArg[0]))
+                // A line is only kept when splitting on "=" gives a key and a non-empty value. For
+                // example, "CurrentWISCLoader=C:\x" is kept and "CurrentWISCLoader=a=b" keeps "a=b",
+                // but "CurrentWISCLoader=" is dropped. Keys are not trimmed, and if a known key
+                // appears twice, Add throws.
+                if(splittedArg.Length >= 2 && knownValues.ContainsKey(splittedArg[0]))
                 {
                     dictionary.Add(splittedArg[0], CombineAndAddEqualsSignForAllButTheFirstStringInArray(splittedArg));
                 }

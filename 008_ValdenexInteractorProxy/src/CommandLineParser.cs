@@ -16,14 +16,13 @@ namespace Valdenex.Interactor.Proxy
 
         public static string GetArgumentValue(string[] args, string argument)
         {
-            // Prefix match is case sensitive; if no argument starts with the name, value is null
-            // and Split throws.
-            var value = args.FirstOrDefault(x => x.StartsWith(argument));
+            // Prefix match ignores case, like IsArgumentSet; if no argument starts with the name,
+            // the value is empty.
+            var value = args.FirstOrDefault(x => x.StartsWith(argument, StringComparison.OrdinalIgnoreCase));
 
-            // Only the text between the first and second '=' is returned, so "FilePath=a=b" yields
-            // "a".
-            var res = value.Split('=');
-            if (res.Length < 2)
+            // Everything after the first '=' is returned, so "FilePath=a=b" yields "a=b".
+            var res = value?.Split(new[] { '=' }, 2);
+            if (res == null || res.Length < 2)
             {
                 return string.Empty;
             }

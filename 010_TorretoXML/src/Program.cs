@@ -72,8 +72,15 @@ namespace TorretoXML
             foreach (String f in fileList)
             {
                 // Each block already ends in "\r\n", so blocks for several files follow on
-                // separate lines with no blank line between them.
-                multipleResult += ProcessXML(f);
+                // separate lines with no blank line between them. A file that cannot be read is
+                // left in place and skipped, so the files already read still reach the journal.
+                try
+                {
+                    multipleResult += ProcessXML(f);
+                }
+                catch (Exception)
+                {
+                }
             }
 
             return multipleResult;

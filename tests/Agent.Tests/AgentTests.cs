@@ -223,16 +223,21 @@ namespace Agent.Tests
         }
 
         [Fact]
-        public void Uninstall_RemovesTheReadmeAndWritesTheAgentId()
+        public void InstallWritesTheAgentId_UninstallRemovesTheReadme()
         {
             var configuration = new TestConfiguration(Path.Combine(m_Work, "data"));
             var setup = ApplicationRegistry.Register(configuration).GetInstance<ISetupService>();
             setup.Execute();
+            string installedId = configuration.GetAgentId();
 
             setup.Execute(uninstall: true);
 
             Assert.False(File.Exists(Path.Combine(configuration.GetDataFolder(), "_Readme.txt")));
-            Assert.True(Guid.TryParse(configuration.GetAgentId(), out _));
+            Assert.Equal(installedId, configuration.GetAgentId());
+            Assert.True(Guid.TryParse(installedId, out _));
+
+            ApplicationRegistry.Register(new TestConfiguration(Path.Combine(m_Work, "absent"))).GetInstance<ISetupService>().Execute(uninstall: true);
+            Assert.False(Directory.Exists(Path.Combine(m_Work, "absent")));
         }
 
         [Fact]

@@ -68,12 +68,15 @@ namespace Parts.Tests
             File.WriteAllText(Path.Combine(m_Folder, "data", "a.xml"), "<Data><R><NT><NTAverage><mmHg>12</mmHg></NTAverage></NT></R></Data>");
             File.WriteAllText(Path.Combine(m_Folder, "data", "b.xml"), "<Data><L><PACHY><PACHYAverage><Thickness>530</Thickness></PACHYAverage></PACHY></L></Data>");
             File.WriteAllText(Path.Combine(m_Folder, "data", "c.txt"), "kept");
+            File.WriteAllText(Path.Combine(m_Folder, "data", "unfinished.xml"), "<Data><R>");
 
             var journal = Run("TorretoXML.exe", @"data\*.xml");
 
             Assert.Contains("Tension(PT): 12/ mmHg\r\n", journal);
             Assert.Contains("\r\nKorneal tykkelse: /530 um\r\n", journal);
-            Assert.Equal(new[] { "c.txt" }, Array.ConvertAll(Directory.GetFiles(Path.Combine(m_Folder, "data")), Path.GetFileName));
+            var left = Array.ConvertAll(Directory.GetFiles(Path.Combine(m_Folder, "data")), Path.GetFileName);
+            Array.Sort(left);
+            Assert.Equal(new[] { "c.txt", "unfinished.xml" }, left);
         }
 
         [Fact]

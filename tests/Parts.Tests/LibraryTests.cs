@@ -48,6 +48,7 @@ namespace Parts.Tests
             [TelemetryProperty] public string Tenant { get; set; } = "parent";
             [TelemetryProperty(Recursive = true)] public Child Child { get; set; } = new Child();
             [TelemetryProperty(Recursive = true)] public Child Missing { get; set; }
+            [TelemetryProperty] public int Count { get; set; } = 7;
             [TelemetryProperty] public string Empty { get; set; }
             public string NotCollected { get; set; } = "x";
         }

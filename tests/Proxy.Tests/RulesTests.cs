@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using log4net;
 using Newtonsoft.Json;
 using SOLTAREL.Interactor.Integration.SdkInterface;
+using Valdenex.Interactor.Proxy;
 using Valdenex.Interactor.Proxy.Lab;
 using Valdenex.Interactor.Proxy.Referral;
 using Xunit;
@@ -132,6 +134,29 @@ namespace Proxy.Tests
 
             var services = JsonConvert.DeserializeObject<MedicalService[]>(writer.Content);
             Assert.Equal("L/C:2", string.Join("|", services.Select(s => s.Name + "/" + s.Actor.Name + ":" + s.Actor.HerId)));
+        }
+
+        [Fact]
+        public void AnEmptyCatalogReplyWritesNoFileAndEndsTheRun()
+        {
+            var shutdown = typeof(InteractorReferralProxy).Assembly.GetType("Valdenex.Interactor.Proxy.Program")
+                .GetField("m_ShutdownRequested", BindingFlags.NonPublic | BindingFlags.Static);
+            shutdown.SetValue(null, false);
+            var writer = new CapturingWriter();
+
+            new InteractorReferralProxy(null, new CatalogReply { Version = "v2", Json = "" }, writer).GetMedicalServiceV1ByDiagnosisCode("K86", 5);
+
+            Assert.True((bool)shutdown.GetValue(null));
+            Assert.Null(writer.Content);
+        }
+
+        [Fact]
+        public void ArgumentNamesIgnoreCaseAndAnAbsentArgumentIsEmpty()
+        {
+            var args = new[] { "mode=2", "FilePath=p.json" };
+
+            Assert.Equal("2", CommandLineParser.GetArgumentValue(args, "Mode"));
+            Assert.Equal(string.Empty, CommandLineParser.GetArgumentValue(args, "InstallFolder"));
         }
     }
 }

@@ -70,8 +70,8 @@ namespace Sdk.Tests
         [Theory]
         [InlineData("[WISC]\r\nCurrentWISCLoader=Loader\\wisc.exe\r\nOther=x\r\n", "Loader\\wisc.exe")]
         [InlineData("CurrentWISCLoader = Loader/wisc.exe", null)]
-        [InlineData("CurrentWISCLoader=a=b", null)]
-        public void WiscBootIni_KeepsOnlyExactCurrentWiscLoaderWithOneValue(string ini, string expected)
+        [InlineData("CurrentWISCLoader=a=b", "a=b")]
+        public void WiscBootIni_KeepsOnlyExactCurrentWiscLoader(string ini, string expected)
         {
             var values = WiscBootIniReader.ReadString(ini);
             string value;
@@ -131,6 +131,28 @@ namespace Sdk.Tests
             using (var client = new NamedPipeClientStream(".", point.ListenerCommunicationChannelName, PipeDirection.InOut))
             {
                 Assert.ThrowsAny<Exception>(() => client.Connect(200));
+            }
+        }
+
+        // A callback that fails ends only its own message; the listener takes the next one.
+        [Fact]
+        public void Listener_GoesOnAfterAFailedMessage()
+        {
+            string channel = Guid.NewGuid().ToString();
+            var second = new ManualResetEvent(false);
+            int messages = 0;
+            var listener = new NamedPipesListener(channel);
+            listener.ResponseCallBack = s => { if (messages++ == 0) throw new IOException("disk full"); second.Set(); };
+            listener.Start();
+            try
+            {
+                new NamedPipesSender(channel).Send(ToStream(NewOrder("a")));
+                new NamedPipesSender(channel).Send(ToStream(NewOrder("b")));
+                Assert.True(second.WaitOne(5000));
+            }
+            finally
+            {
+                listener.Dispose();
             }
         }
 

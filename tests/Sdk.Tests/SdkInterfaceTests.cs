@@ -47,8 +47,8 @@ namespace Sdk.Tests
             Assert.Equal("o3", Assert.Single(ResponseHelper.GetAllNewInPlannedOrders(reply)).OrderId);
         }
 
-        // The plug-in comes from the loader folder WISCBoot.ini names; members pass through; a missing
-        // plug-in makes ValidateInstallation throw.
+        // Without a plug-in beside the program, it comes from the loader folder WISCBoot.ini names, never
+        // from the working folder; members pass through; a missing plug-in makes ValidateInstallation throw.
         [Fact]
         public void Create_LoadsPluginFromLoaderFolder_AndPassesMembersThrough()
         {
@@ -59,7 +59,10 @@ namespace Sdk.Tests
                 File.Copy(Path.Combine(Install.Loader, file), Path.Combine(loader, file));
             var certificate = CertificateLoader.LoadFromP12(Install.MakeP12());
             string cwd = Environment.CurrentDirectory;
+            string beside = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SOLTAREL.Interactor.Integration.SdkImpl.dll");
+            File.Move(beside, beside + ".aside");
             Environment.CurrentDirectory = Install.NewFolder();
+            File.WriteAllText("SOLTAREL.Interactor.Integration.SdkImpl.dll", "not the plug-in");
             try
             {
                 var point = RequestFactory.Create(install);
@@ -78,6 +81,7 @@ namespace Sdk.Tests
             finally
             {
                 Environment.CurrentDirectory = cwd;
+                File.Move(beside + ".aside", beside);
             }
         }
 
@@ -161,6 +165,12 @@ namespace Sdk.Tests
             Assert.Equal("R05|7170|Hoste|2024-01-02", string.Join("|", diagnosis.Code, diagnosis.CodePage, diagnosis.Name, diagnosis.DateTime));
             Assert.Equal("Bergen", back.Requester.Hcp.Address.City);
             Assert.Equal("tel:87654321", back.Requester.Hcp.Address.TeleAddress[0].Type + ":" + back.Requester.Hcp.Address.TeleAddress[0].Value);
+
+            // A shorter manifest saved over a longer file leaves none of the longer one behind.
+            string file = Path.Combine(Install.NewFolder(), "manifest.xml");
+            manifest.SaveToFile(file);
+            RequestFactory.SaveRequest().SaveToFile(file);
+            Assert.Equal("Save", OrderManifest.LoadFromFile(file).Command.Name);
         }
 
         // The *Specified switches leave empty elements out.

@@ -27,9 +27,11 @@ namespace Valdenex.Common.Telemetry.Contracts.Core {
                     var objectValue = propertyInfo.GetValue(instance);
 
                     if (!telemetryProperty.Recursive) {
-                        // Add throws on a duplicate key, so a direct property whose name was
-                        // already added from a child object fails here.
-                        result.Add(propertyInfo.Name, objectValue?.ToString());
+                        // Like child entries, a direct property never overwrites a key already
+                        // added from a child object; the first value wins.
+                        if (!result.ContainsKey(propertyInfo.Name)) {
+                            result.Add(propertyInfo.Name, objectValue?.ToString());
+                        }
                     } else {
                         // Recursion has no depth limit or cycle check, so an object graph that
                         // refers back to itself never finishes.

@@ -18,10 +18,12 @@ namespace Valdenex.Integrations.Agent.Setup
         {
             if (Directory.Exists(m_DataFolder))
             {
+                AddAgentId();
                 return;
             }
             Directory.CreateDirectory(m_DataFolder);
             File.WriteAllText(Path.Combine(m_DataFolder, $"_Readme.txt"), "Denne mappen brukes for å utveklse data mellom Valdenex Plenario og integrasjoner. Mappen må ikke slettes!");
+            AddAgentId();
         }
 
         [DependencyTelemetry(DependencyType = DepenencyType.FileSystem, Target = "FileSystem")]
@@ -48,6 +50,11 @@ namespace Valdenex.Integrations.Agent.Setup
 
         private void AddAgentId()
         {
+            if (!Directory.Exists(m_DataFolder))
+            {
+                return;
+            }
+
             string agentIdFile = Path.Combine(m_DataFolder, $"agent.id");
             if (!File.Exists(agentIdFile))
             {

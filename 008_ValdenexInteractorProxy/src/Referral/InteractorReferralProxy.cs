@@ -35,9 +35,10 @@ namespace Valdenex.Interactor.Proxy.Referral
             }
 
             var response = m_InteractorStoreWebClientWrapper.GetDiagnoseByCode(diagnosisCode);
-            // An empty catalog reply also leaves shutdown unrequested.
+            // An empty catalog reply writes no file and requests shutdown.
             if (string.IsNullOrWhiteSpace(response))
             {
+                Program.RequestShutdown();
                 return;
             }
 
@@ -156,7 +157,7 @@ namespace Valdenex.Interactor.Proxy.Referral
                         Actor = new MedicalServiceActor
                         {
                             Name = medicalService.actor.name,
-                            HerId = medicalService.actor.ids.Where(x => x.type == "HER").Select(id => id.value)
+                            HerId = medicalService.actor.ids?.Where(x => x.type == "HER").Select(id => id.value)
                                 .FirstOrDefault(),
                             Location = medicalService.actor.location,
                         },
@@ -166,15 +167,15 @@ namespace Valdenex.Interactor.Proxy.Referral
                 }
                 else if (medicalService.children != null)
                 {
-                    // Unlike v2, every child is mapped and a child without actor throws.
-                    foreach (var actor in medicalService.children)
+                    // Unlike v2, a child without a HER id is mapped too; a child without actor is skipped.
+                    foreach (var actor in medicalService.children.Where(x => x.actor != null))
                     {
                         yield return new MedicalService
                         {
                             Actor = new MedicalServiceActor
                             {
                                 Name = actor.actor.name,
-                                HerId = actor.actor.ids.Where(x => x.type == "HER").Select(id => id.value)
+                                HerId = actor.actor.ids?.Where(x => x.type == "HER").Select(id => id.value)
                                     .FirstOrDefault(),
                                 Location = actor.actor.location,
                             },
