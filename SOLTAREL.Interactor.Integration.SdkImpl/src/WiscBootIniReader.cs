@@ -112,9 +112,9 @@ namespace SOLTAREL.Interactor.Integration.SdkImpl
                 sr = new StreamReader(stream, encoding);
 
             stream.Position = 0;
-            string b = sr.ReadToEnd();
+            string content = sr.ReadToEnd();
             stream.Position = 0;
-            return b;
+            return content;
         }
 
     }
