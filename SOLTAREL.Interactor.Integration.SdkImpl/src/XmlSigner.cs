@@ -8,7 +8,7 @@ namespace SOLTAREL.Interactor.Integration.SdkImpl
 {
     public interface IXmlSigner
     {
-        byte[] Sign(Stream bytes, X509Certificate2 certificate);
+        byte[] Sign(Stream xmlStream, X509Certificate2 certificate);
     }
 
     public class XmlSigner : IXmlSigner
