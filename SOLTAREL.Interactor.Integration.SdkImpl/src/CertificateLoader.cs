@@ -9,8 +9,7 @@ namespace SOLTAREL.Interactor.Integration.SdkImpl
         /// </summary>
         public static X509Certificate2 LoadFromP12(string filename)
         {
-            var cert = new X509Certificate2(filename, "", X509KeyStorageFlags.Exportable);
-            return cert;
+            return new X509Certificate2(filename, "", X509KeyStorageFlags.Exportable);
         }
 
         /// <summary>
@@ -18,8 +17,7 @@ namespace SOLTAREL.Interactor.Integration.SdkImpl
         /// </summary>
         public static X509Certificate2 LoadFromByteArray(byte[] bytes)
         {
-            var cert = new X509Certificate2(bytes, "", X509KeyStorageFlags.Exportable);
-            return cert;
+            return new X509Certificate2(bytes, "", X509KeyStorageFlags.Exportable);
         }
     }
 }

@@ -29,9 +29,8 @@ namespace SOLTAREL.Interactor.Integration.SdkImpl
             }
 
             string iniContent = ReadFileContentIntoString(path);
-            Dictionary<string, string> keyValuePairs = ReadString(iniContent);
 
-            return keyValuePairs;
+            return ReadString(iniContent);
         }
         /// <summary>
         /// Keys are matched exactly and case-sensitively, with no trimming. "CurrentWISCLoader = x"
