@@ -113,11 +113,11 @@ namespace SOLTAREL.Interactor.Integration.SdkInterface
 
             stream.Position = 0;
 
-            string contentAsUtf8String = streamReader.ReadToEnd();
+            string content = streamReader.ReadToEnd();
             
             stream.Position = 0;
 
-            return contentAsUtf8String;
+            return content;
         }
     }
 }
