@@ -130,8 +130,8 @@ namespace SOLTAREL.Interactor.Integration.SdkInterface
             
             // Fetch patient medicine information based on requestForInfo patient and available commands (ListOfMedications)
             var patient = requestForInfo.Patient;
-            var query = requestForInfo.Command.Parameters;
-            foreach (var item in query)
+            var parameters = requestForInfo.Command.Parameters;
+            foreach (var item in parameters)
             {
                 // Parameter keys are compared exactly, with case counting, against
                 // "ListOfMedications".

@@ -439,14 +439,14 @@ namespace SOLTAREL.Interactor.Integration.SdkInterface
     {
 
       // The stream is not disposed here. Ownership passes to the caller, which must close it.
-      MemoryStream writer = new MemoryStream();
+      MemoryStream stream = new MemoryStream();
 
-      order.SaveToStream(writer, Encoding.UTF8, Formatting.None);
+      order.SaveToStream(stream, Encoding.UTF8, Formatting.None);
       // Rewound so the caller reads from the start. Without the rewind the caller would get zero
       // bytes, since the position sits at the end after writing.
-      writer.Seek(0, SeekOrigin.Begin);
+      stream.Seek(0, SeekOrigin.Begin);
 
-      return writer;
+      return stream;
     }
 
 
