@@ -10,8 +10,7 @@ namespace SOLTAREL.Interactor.Integration.SdkInterface
         /// </summary>
         public static X509Certificate2 LoadFromP12(string filename)
         {
-            X509Certificate2 cert = new X509Certificate2(filename, string.Empty, X509KeyStorageFlags.Exportable);
-            return cert;
+            return new X509Certificate2(filename, string.Empty, X509KeyStorageFlags.Exportable);
         }
 
         /// <summary>
@@ -20,8 +19,7 @@ namespace SOLTAREL.Interactor.Integration.SdkInterface
         /// </summary>
         public static X509Certificate2 LoadFromByteArray(byte[] bytes)
         {
-            X509Certificate2 cert = new X509Certificate2(bytes, string.Empty, X509KeyStorageFlags.Exportable);
-            return cert;
+            return new X509Certificate2(bytes, string.Empty, X509KeyStorageFlags.Exportable);
         }   
     }
 }

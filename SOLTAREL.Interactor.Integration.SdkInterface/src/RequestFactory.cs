@@ -616,11 +616,7 @@ namespace SOLTAREL.Interactor.Integration.SdkInterface
     /// </summary>
     public static OrderManifest NewImageReferralRequest(string newOrderId)
     {
-      OrderManifest manifest;
-
-      manifest = NewRequest(newOrderId, StartMode.ImageDiagnosticsReferral);
-
-      return manifest;
+      return NewRequest(newOrderId, StartMode.ImageDiagnosticsReferral);
     }
 
 

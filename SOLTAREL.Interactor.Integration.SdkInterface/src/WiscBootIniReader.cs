@@ -29,9 +29,7 @@ namespace SOLTAREL.Interactor.Integration.SdkInterface
 
             string content = ReadFileContentIntoString(path);
 
-            Dictionary<string, string> elements = ReadString(content);
-
-            return elements;
+            return ReadString(content);
         }
 
 
