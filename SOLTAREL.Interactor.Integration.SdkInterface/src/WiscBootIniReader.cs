@@ -64,8 +64,8 @@ namespace SOLTAREL.Interactor.Integration.SdkInterface
 
         static string[] SplitStringOnNewline(string iniContent)
         {
-            // Because empty entries are removed, blank lines disappear. Splitting on "\n" runs
-            // first, so a "\r" can be left at the end of a value.
+            // Because empty entries are removed, blank lines disappear. A "\r\n" pair is matched as
+            // one separator, so values carry no trailing "\r".
             return iniContent.Split(new string[] { "\n", "\r\n" }, System.StringSplitOptions.RemoveEmptyEntries);
         }
 
