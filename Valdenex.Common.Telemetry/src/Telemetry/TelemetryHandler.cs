@@ -45,14 +45,14 @@ namespace Valdenex.Common.Telemetry.Telemetry
         {
             Exception caughtException = null;
             var success = true;
-            var interfaceType = invocation.InvocationTarget.GetType();
+            var targetType = invocation.InvocationTarget.GetType();
 
             var operationTelemetry = telemetry as OperationTelemetry;
             if (operationTelemetry != null)
             {
                 // Named from the runtime type of the target, not the interface, so two
                 // implementations of one service are reported apart.
-                operationTelemetry.Name = System.String.Format("{0}/{1}", interfaceType.Name, implementingMethod.Name);
+                operationTelemetry.Name = System.String.Format("{0}/{1}", targetType.Name, implementingMethod.Name);
             }
 
             // Disposing the operation holder is what stops the timer and pops the operation from
@@ -107,12 +107,12 @@ namespace Valdenex.Common.Telemetry.Telemetry
         {
             Exception caughtException = null;
             var success = true;
-            var interfaceType = invocation.InvocationTarget.GetType();
+            var targetType = invocation.InvocationTarget.GetType();
 
             var operationTelemetry = telemetry as OperationTelemetry;
             if (operationTelemetry != null)
             {
-                operationTelemetry.Name = System.String.Format("{0}/{1}", interfaceType.Name, implementingMethod.Name);
+                operationTelemetry.Name = System.String.Format("{0}/{1}", targetType.Name, implementingMethod.Name);
             }
 
             using (m_TelemetryClient.StartOperation(operationTelemetry))
@@ -160,12 +160,12 @@ namespace Valdenex.Common.Telemetry.Telemetry
         {
             Exception caughtException = null;
             var success = true;
-            var interfaceType = invocation.InvocationTarget.GetType();
+            var targetType = invocation.InvocationTarget.GetType();
 
             var operationTelemetry = telemetry as OperationTelemetry;
             if (operationTelemetry != null)
             {
-                operationTelemetry.Name = System.String.Format("{0}/{1}", interfaceType.Name, implementingMethod.Name);
+                operationTelemetry.Name = System.String.Format("{0}/{1}", targetType.Name, implementingMethod.Name);
             }
 
             using (m_TelemetryClient.StartOperation(operationTelemetry))
