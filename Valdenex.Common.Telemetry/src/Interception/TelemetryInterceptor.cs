@@ -45,14 +45,14 @@ namespace Valdenex.Common.Telemetry.Interception
                 return;
             }
 
-            var exception = method.GetCustomAttribute<ExceptionTelemetryAttribute>(true);
-            if (exception != null)
+            var exceptionAttribute = method.GetCustomAttribute<ExceptionTelemetryAttribute>(true);
+            if (exceptionAttribute != null)
             {
                 try
                 {
                     invocation.Proceed();
                 }
-                catch (Exception e) when (IsTracked(exception, e))
+                catch (Exception e) when (IsTracked(exceptionAttribute, e))
                 {
                     m_TelemetryClient.TrackException(e);
                     throw;
@@ -81,10 +81,10 @@ namespace Valdenex.Common.Telemetry.Interception
                 return;
             }
 
-            var exception = method.GetCustomAttribute<ExceptionTelemetryAttribute>(true);
-            if (exception != null)
+            var exceptionAttribute = method.GetCustomAttribute<ExceptionTelemetryAttribute>(true);
+            if (exceptionAttribute != null)
             {
-                invocation.ReturnValue = TrackExceptionsAsync(invocation, exception);
+                invocation.ReturnValue = TrackExceptionsAsync(invocation, exceptionAttribute);
                 return;
             }
 
@@ -109,10 +109,10 @@ namespace Valdenex.Common.Telemetry.Interception
                 return;
             }
 
-            var exception = method.GetCustomAttribute<ExceptionTelemetryAttribute>(true);
-            if (exception != null)
+            var exceptionAttribute = method.GetCustomAttribute<ExceptionTelemetryAttribute>(true);
+            if (exceptionAttribute != null)
             {
-                invocation.ReturnValue = TrackExceptionsAsync<TResult>(invocation, exception);
+                invocation.ReturnValue = TrackExceptionsAsync<TResult>(invocation, exceptionAttribute);
                 return;
             }
 
