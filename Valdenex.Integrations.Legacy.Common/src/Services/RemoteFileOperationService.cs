@@ -30,7 +30,7 @@ namespace Valdenex.Integrations.Legacy.Common.Services
         /// </summary>
         public void WriteFile(string fileName, string fileContent, int? codePage = null, CancellationToken cancellationToken = new CancellationToken())
         {
-            RemoteFileOperation writeResult = new RemoteFileOperation
+            RemoteFileOperation writeRequest = new RemoteFileOperation
                              {
                                  FilePath = m_PathRedirector.Redirect(fileName),
                                  PayloadReference = new FileInfo(fileName).Name,
@@ -38,19 +38,19 @@ namespace Valdenex.Integrations.Legacy.Common.Services
 
             // This write has to come before the request, because the agent picks up the payload by
             // its PayloadReference name.
-            WriteTextFile(Path.Combine(m_RemoteExecutionSettings.RemoteDirctory, writeResult.PayloadReference), fileContent, codePage);
+            WriteTextFile(Path.Combine(m_RemoteExecutionSettings.RemoteDirctory, writeRequest.PayloadReference), fileContent, codePage);
 
             // Comparing without case means a path that redirects to its own bare name is treated
             // as local to the shared directory.
-            if (string.Compare(writeResult.FilePath, writeResult.PayloadReference, StringComparison.OrdinalIgnoreCase) == 0)
+            if (string.Compare(writeRequest.FilePath, writeRequest.PayloadReference, StringComparison.OrdinalIgnoreCase) == 0)
             {
                 return;
             }
 
             string remoteExecutionPath = Path.Combine(m_RemoteExecutionSettings.RemoteDirctory,
-                writeResult.Id + MarkerFileExtensions.WRITE_OPERATION.TrimStart('*'));
+                writeRequest.Id + MarkerFileExtensions.WRITE_OPERATION.TrimStart('*'));
 
-            WriteRemoteFileOperation(remoteExecutionPath, writeResult);
+            WriteRemoteFileOperation(remoteExecutionPath, writeRequest);
 
             // The agent has 500 ms to confirm the write before a TimeoutException is thrown.
             WaitUntilReady(remoteExecutionPath, RemoteOperationTimeouts.WRITE_TIMEOUT, cancellationToken, "write file");
@@ -165,15 +165,15 @@ namespace Valdenex.Integrations.Legacy.Common.Services
         /// </summary>
         public bool DeleteFile(string fileName, CancellationToken cancellationToken = new CancellationToken())
         {
-            RemoteFileOperation existsRequest = new RemoteFileOperation
+            RemoteFileOperation deleteRequest = new RemoteFileOperation
                                               {
                                                   FilePath = m_PathRedirector.Redirect(fileName),
                                               };
 
             string remoteExecutionPath = Path.Combine(m_RemoteExecutionSettings.RemoteDirctory,
-                existsRequest.Id + MarkerFileExtensions.DELETE_OPERATION.TrimStart('*'));
+                deleteRequest.Id + MarkerFileExtensions.DELETE_OPERATION.TrimStart('*'));
 
-            WriteRemoteFileOperation(remoteExecutionPath, existsRequest);
+            WriteRemoteFileOperation(remoteExecutionPath, deleteRequest);
 
             WaitUntilReady(remoteExecutionPath, RemoteOperationTimeouts.DEFAULT_TIMEOUT, cancellationToken, "delete");
 
