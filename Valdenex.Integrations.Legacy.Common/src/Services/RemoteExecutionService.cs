@@ -144,7 +144,7 @@ namespace Valdenex.Integrations.Legacy.Common.Services
                                           };     
             }
 
-            string remoteOperation = Path.Combine(m_RemoteExecutionSettings.RemoteDirctory,
+            string remoteExecutionFile = Path.Combine(m_RemoteExecutionSettings.RemoteDirctory,
                 execution.Id + MarkerFileExtensions.EXECUTE_OPERATION.TrimStart('*'));
 
             StringBuilder sb = new StringBuilder();
@@ -154,11 +154,11 @@ namespace Valdenex.Integrations.Legacy.Common.Services
                 serializer.Serialize(writer, execution);
             }
 
-            File.WriteAllText(remoteOperation, sb.ToString());
+            File.WriteAllText(remoteExecutionFile, sb.ToString());
 
             // The agent's answer is expected next to the request under the same name with "res"
             // appended.
-            string remoteResultFile = remoteOperation + "res";
+            string remoteResultFile = remoteExecutionFile + "res";
 
             if (WaitUntilExecuted(remoteResultFile, 1000, cancellationToken))
             {
