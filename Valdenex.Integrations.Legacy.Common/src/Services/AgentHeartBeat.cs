@@ -22,9 +22,7 @@ namespace Valdenex.Integrations.Legacy.Common.Services
                 return null;
             }
 
-            var value = JsonConvert.DeserializeObject<Entities.Agent.HeartBeat>(RetryableReadAllText(beatFile, 10));
-
-            return value;
+            return JsonConvert.DeserializeObject<Entities.Agent.HeartBeat>(RetryableReadAllText(beatFile, 10));
         }
 
         public bool HeartBeatExists(string directory)
