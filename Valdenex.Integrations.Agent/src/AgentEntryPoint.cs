@@ -158,11 +158,11 @@ namespace Valdenex.Integrations.Agent
         {
             if (System.IO.File.Exists("override.config"))
             {
-                var args = GetItem("UpdateLocation");
+                var updateLocation = GetItem("UpdateLocation");
 
-                if (!string.IsNullOrWhiteSpace(args))
+                if (!string.IsNullOrWhiteSpace(updateLocation))
                 {
-                    return args;
+                    return updateLocation;
                 }
             }
 
