@@ -69,9 +69,9 @@ namespace Valdenex.Interactor.Proxy.Referral
             var moduleVersion = applicationInfo.modules.First().version;
 
             var versionParts = moduleVersion.Split('.');
-            var numberers = new Version(Convert.ToInt32(versionParts[0]), Convert.ToInt32(versionParts[1]));
+            var version = new Version(Convert.ToInt32(versionParts[0]), Convert.ToInt32(versionParts[1]));
 
-            return numberers > new Version(1, 4) ? v2 : v1;
+            return version > new Version(1, 4) ? v2 : v1;
         }
 
         private HttpWebRequest CreateRequest(string endPoint)
