@@ -168,16 +168,16 @@ namespace Valdenex.Interactor.Proxy.Referral
                 else if (medicalService.children != null)
                 {
                     // Unlike v2, a child without a HER id is mapped too; a child without actor is skipped.
-                    foreach (var actor in medicalService.children.Where(x => x.actor != null))
+                    foreach (var child in medicalService.children.Where(x => x.actor != null))
                     {
                         yield return new MedicalService
                         {
                             Actor = new MedicalServiceActor
                             {
-                                Name = actor.actor.name,
-                                HerId = actor.actor.ids?.Where(x => x.type == "HER").Select(id => id.value)
+                                Name = child.actor.name,
+                                HerId = child.actor.ids?.Where(x => x.type == "HER").Select(id => id.value)
                                     .FirstOrDefault(),
-                                Location = actor.actor.location,
+                                Location = child.actor.location,
                             },
                             Link = medicalService.documentation != null ? medicalService.documentation.href : string.Empty,
                             Name = medicalService.name
