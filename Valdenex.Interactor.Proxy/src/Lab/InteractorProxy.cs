@@ -283,13 +283,13 @@ namespace Valdenex.Interactor.Proxy.Lab
 
             if (!string.IsNullOrEmpty(organisationNumber))
             {
-                var herId = new Id
+                var enhId = new Id
                 {
                     Type = "ENH",
                     Value = organisationNumber
                 };
 
-                ids.Add(herId);
+                ids.Add(enhId);
             }
 
             return ids;
