@@ -340,14 +340,14 @@ namespace Valdenex.Interactor.Proxy.Lab
         }
 
         /// <summary>
-        /// Any exception from disposal, including a null or non-disposable integration point, is
+        /// Any exception from disposal, including a null integration point, is
         /// logged at Info level and not rethrown.
         /// </summary>
         public void Dispose()
         {
             try
             {
-                ((IDisposable)m_IntegrationPoint).Dispose();
+                m_IntegrationPoint.Dispose();
             }
             catch (Exception e)
             {
