@@ -51,24 +51,24 @@ namespace TorretoXML
         {
             String multipleResult = String.Empty;
 
-            String rDataFn = String.Empty;  
+            String rDataDir = String.Empty;  
             String rDataFilter = String.Empty;
             if (raaDataFn.Contains(@"\"))
             {
                 // A pattern ending in a backslash leaves an empty filter, and a pattern like
                 // "\*.xml" leaves an empty directory, which Directory.EnumerateFiles rejects.
-                rDataFn = raaDataFn.Substring(0, raaDataFn.LastIndexOf(@"\"));
+                rDataDir = raaDataFn.Substring(0, raaDataFn.LastIndexOf(@"\"));
                 rDataFilter = raaDataFn.Substring(raaDataFn.LastIndexOf(@"\") + 1);
             }
             else
             {
-                rDataFn = ".";
+                rDataDir = ".";
                 rDataFilter = raaDataFn;
             } 
 
             // Files are deleted while this lazy enumeration is still running, because ProcessXML
             // deletes each file before the next one is fetched.
-            IEnumerable<String> fileList = Directory.EnumerateFiles(rDataFn, rDataFilter);
+            IEnumerable<String> fileList = Directory.EnumerateFiles(rDataDir, rDataFilter);
             foreach (String f in fileList)
             {
                 // Each block already ends in "\r\n", so blocks for several files follow on
