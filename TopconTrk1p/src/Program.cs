@@ -46,12 +46,12 @@ namespace TopconTrk_1p
             {
                 // The record tag is everything before the first space; a record with no space is
                 // skipped.
-                int eras = tidligere.IndexOf(" ");
+                int firstSpace = tidligere.IndexOf(" ");
             
 
-                if (eras >= 0)
+                if (firstSpace >= 0)
                 {
-                    string type = tidligere.Substring(0, eras);
+                    string type = tidligere.Substring(0, firstSpace);
                     switch (type)
                     {
                         case "MIMR":
