@@ -42,83 +42,83 @@ namespace TopconTrk_1p
           
 
             // choose the relevant field and give it its unique name
-            foreach (string tidligere in results)
+            foreach (string record in results)
             {
                 // The record tag is everything before the first space; a record with no space is
                 // skipped.
-                int firstSpace = tidligere.IndexOf(" ");
+                int firstSpace = record.IndexOf(" ");
             
 
                 if (firstSpace >= 0)
                 {
-                    string type = tidligere.Substring(0, firstSpace);
+                    string type = record.Substring(0, firstSpace);
                     switch (type)
                     {
                         case "MIMR":
                             // Each tag has a minimum length covering its furthest fixed-column
                             // field; shorter records are skipped, leaving the earlier value in
                             // place.
-                            if (tidligere.Length < 55)
+                            if (record.Length < 55)
                                 continue;
                             // Pressure is the 5 characters at columns 50-54, taken as text without
                             // parsing.
-                            szMIMR = tidligere.Substring(50, 5);
+                            szMIMR = record.Substring(50, 5);
                             break;
 
                         case "MIML":
-                            if (tidligere.Length < 55)
+                            if (record.Length < 55)
                                 continue;
-                            szMIML = tidligere.Substring(50, 5);
+                            szMIML = record.Substring(50, 5);
                             break;
                         case "CIMR":
-                            if (tidligere.Length < 55)
+                            if (record.Length < 55)
                                 continue;
-                            szCIMR = tidligere.Substring(50, 5);
+                            szCIMR = record.Substring(50, 5);
                             break;
                         case "CIML":
-                            if (tidligere.Length < 55)
+                            if (record.Length < 55)
                                 continue;
-                            szCIML = tidligere.Substring(50, 5);
+                            szCIML = record.Substring(50, 5);
                             break;
 
                         case "TR":
-                            if (tidligere.Length < 75)
+                            if (record.Length < 75)
                                 continue;
                             // Corneal thickness is the 6 characters at columns 69-74, so the
                             // record must be at least 75 long.
-                            szTR = tidligere.Substring(69, 6);
+                            szTR = record.Substring(69, 6);
                             break;
                         case "TL":
-                            if (tidligere.Length < 75)
+                            if (record.Length < 75)
                                 continue;
-                            szTL = tidligere.Substring(69, 6);
+                            szTL = record.Substring(69, 6);
                             break;
 
                         case "OAR":
-                            if (tidligere.Length < 19)
+                            if (record.Length < 19)
                                 continue;
        
                             // Refraction is columns 4-15 followed by "/" and columns 16-18, the
                             // axis in the output line.
-                            szOAR = tidligere.Substring(4, 12) + "/" + tidligere.Substring(16, 3);
+                            szOAR = record.Substring(4, 12) + "/" + record.Substring(16, 3);
                             break;
                         case "OAL":
-                            if (tidligere.Length < 19)
+                            if (record.Length < 19)
                                 continue;
-                            szOAL = tidligere.Substring(4, 12) + "/" + tidligere.Substring(16, 3);
+                            szOAL = record.Substring(4, 12) + "/" + record.Substring(16, 3);
                             break;
                             
                         case "CAR":
-                            if (tidligere.Length < 30)
+                            if (record.Length < 30)
                                 continue;
                             // K1 is columns 9-13 "/" 14-16 and K2 is columns 22-26 "/" 27-29, so
                             // 30 characters are needed.
-                            szCAR = "o.d; K1 " + tidligere.Substring(9, 5) + "/" + tidligere.Substring(14, 3) + " K2 " + tidligere.Substring(22, 5) + "/" + tidligere.Substring(27, 3) + "\r\n";
+                            szCAR = "o.d; K1 " + record.Substring(9, 5) + "/" + record.Substring(14, 3) + " K2 " + record.Substring(22, 5) + "/" + record.Substring(27, 3) + "\r\n";
                             break;
                         case "CAL":
-                            if (tidligere.Length < 30)
+                            if (record.Length < 30)
                                 continue;
-                            szCAL = "o.s; K1 " + tidligere.Substring(9, 5) + "/" + tidligere.Substring(14, 3) + " K2 " + tidligere.Substring(22, 5) + "/" + tidligere.Substring(27, 3) + "\r\n";
+                            szCAL = "o.s; K1 " + record.Substring(9, 5) + "/" + record.Substring(14, 3) + " K2 " + record.Substring(22, 5) + "/" + record.Substring(27, 3) + "\r\n";
                             break;
                      
                     }
