@@ -14,16 +14,15 @@ namespace TopconTrk_1p
 
             // read the file
             string filename = args[0];
+            string content;
             using (var sr = new StreamReader(filename))
             {
-                filename = sr.ReadToEnd();
+                content = sr.ReadToEnd();
             }
-
-            string ubrukte = filename;
 
             // Records are split on EOT (0x04) and CR (0x0D); an LF after a CR stays at the start
             // of the next record, so that record's tag would not match any case.
-            String[] results = ubrukte.Split(new char[] { (char)0x04, (char)0x0d }, StringSplitOptions.RemoveEmptyEntries);
+            String[] results = content.Split(new char[] { (char)0x04, (char)0x0d }, StringSplitOptions.RemoveEmptyEntries);
 
         
 
