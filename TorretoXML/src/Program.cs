@@ -95,7 +95,6 @@ namespace TorretoXML
         {
             /* Generelle variabler */
             String resultJournal = String.Empty;
-            String rStr = String.Empty;
 
             /* Autorefraktor variabler*/
             String raR_Sfære = String.Empty;
@@ -157,8 +156,7 @@ namespace TorretoXML
                 XmlDocument xDoc = new XmlDocument();
                 // With no resolver, external DTDs and entities in the file are not fetched.
                 xDoc.XmlResolver = null;
-                rStr = tr.ReadToEnd();
-                xDoc.LoadXml(rStr);
+                xDoc.LoadXml(tr.ReadToEnd());
                 XmlElement root = xDoc.DocumentElement;
 
                 /* Hente data om Autorefraktor fra xml fil */
